@@ -1,14 +1,18 @@
 using System;
-using System.Data.SqlClient;
 using System.Configuration;
+using System.Data.SqlClient;
+using BusinessObjects.Calendar;
+using BusinessObjects.Event;
 using BusinessObjects.Users;
+using DataAccess.CalendarViews;
+using DataAccess.Events;
 using DataAccess.UserManagment;
 
 namespace DataAccess.Tests
 {
 	/// <summary>
-	/// What the tests do as the site does: register users with names of their own, and set what only
-	/// SQL sets.
+	/// What the tests do as the site does: users with names of their own, their calendars and events,
+	/// and what only SQL sets.
 	/// </summary>
 	public static class Site
 	{
@@ -25,10 +29,10 @@ namespace DataAccess.Tests
 			u.FirstName = "Ann";
 			u.LastName = "Lee";
 			u.Address1 = "1 High Street";
-			u.Address2 = "";
+			u.Address2 = "Flat 2";
 			u.Mobile1 = "0700 000001";
-			u.Mobile2 = "";
-			u.Phone = "";
+			u.Mobile2 = "0700 000002";
+			u.Phone = "020 0000";
 			u.EmailId = userName + "@example.com";
 			u.QuestionId = "1";
 			u.Answer = "Smith";
@@ -38,22 +42,81 @@ namespace DataAccess.Tests
 		}
 
 		/// <summary>
-		/// Registers a new user and logs in; returns the user's id.
+		/// Registers a user with the password "secret" and logs in; returns the user's id.
 		/// </summary>
-		public static long Register(string prefix)
+		public static long Register(string userName)
 		{
-			string name = NewName(prefix);
-			if(new RegistrationDAL().CreateAccount(NewUserData(name, "secret")) != 1)
+			if(new RegistrationDAL().CreateAccount(NewUserData(userName, "secret")) != 1)
 				throw new InvalidOperationException("registration failed");
 			long id = 0;
 			string style = null;
-			if(!new LoginDAL().ValidateUser(name, "secret", ref id, ref style))
+			if(!new LoginDAL().ValidateUser(userName, "secret", ref id, ref style))
 				throw new InvalidOperationException("log-in failed");
 			return id;
 		}
 
 		/// <summary>
-		/// Runs SQL through the stand-in, for what the site sets by hand (an administrator).
+		/// Creates a calendar of the user; returns its id.
+		/// </summary>
+		public static string NewCalendar(long userId, string name)
+		{
+			CalendarData c = new CalendarData();
+			c.UserId = userId.ToString();
+			c.CalendarName = name;
+			c.CreatedDate = DateTime.Now;
+			c.Description = "The " + name + " calendar";
+			c.GroupId = "0";
+			c.PictureSchemeId = "1";
+			CalendarDAL dal = new CalendarDAL();
+			if(!dal.CreateCalender(ref c))
+				throw new InvalidOperationException("calendar not created");
+			CalendarDataCollection all = new CalendarDataCollection();
+			dal.GetCalendersById(userId.ToString(), ref all);
+			return all[all.Count - 1].CalendarId;
+		}
+
+		public static EventData NewEventData(long userId, string calendarId, string title, DateTime start, string type, string share)
+		{
+			EventData e = new EventData();
+			e.UserId = userId.ToString();
+			e.CalendarId = calendarId;
+			e.EventTitle = title;
+			e.EventType = type;
+			e.StartDate = start;
+			e.EndDate = start.AddHours(1);
+			e.Description = "About " + title;
+			e.EventStatus = "A";
+			e.ShareStatus = share;
+			e.Location = "Room 1";
+			e.ReminderMode = "N";
+			e.RecurringMode = "NO";
+			e.CategoryId = "0";
+			return e;
+		}
+
+		/// <summary>
+		/// Adds the event; returns its id.
+		/// </summary>
+		public static string AddEvent(EventData e)
+		{
+			EventDAL dal = new EventDAL();
+			if(!dal.InsertEvent(e))
+				throw new InvalidOperationException("event not added");
+			EventDataCollection all = new EventDataCollection();
+			dal.GetAllEventsWithCalendarId(e.UserId, e.CalendarId, ref all);
+			foreach(EventData found in all)
+				if(found.EventTitle == e.EventTitle)
+					return found.EventId;
+			throw new InvalidOperationException("event not found");
+		}
+
+		public static string AddEvent(long userId, string calendarId, string title, DateTime start, string type, string share)
+		{
+			return AddEvent(NewEventData(userId, calendarId, title, start, type, share));
+		}
+
+		/// <summary>
+		/// Runs SQL through the stand-in, for what the site sets by hand (an administrator, a NULL).
 		/// </summary>
 		public static int Sql(string text, string name, object value)
 		{

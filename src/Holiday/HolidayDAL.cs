@@ -39,10 +39,8 @@ namespace DataAccess.Holiday
 			param[1]= new SqlParameter("@GroupId",SqlDbType.BigInt);
 			param[1].Value=groupId;
 
-			// This parameter reuses the name @GroupId and is given the group name. Its default
-			// direction is Input, so the procedure's reply is not read from it.
-			param[2]= new SqlParameter("@GroupId",SqlDbType.BigInt);
-			param[2].Value=groupName;
+			param[2]= new SqlParameter("@GroupName",SqlDbType.NVarChar,50);
+			param[2].Direction=ParameterDirection.Output;
 
 			SqlConnection objconn = new SqlConnection(ConfigurationSettings.AppSettings["SqlConString"]);
 

@@ -43,9 +43,7 @@ namespace DataAccess.Reminder
 				{
 					objRmdData = new ReminderData();
 					objRmdData.UserName	= rdr.GetString(0);
-					// Mobile1 is read from column 0, the same column as UserName, and column 1 is
-					// never read.
-					objRmdData.Mobile1 = rdr.GetString(0);
+					objRmdData.Mobile1 = rdr.GetString(1);
 					objRmdData.CalendarName = rdr.GetString(2);
 					objRmdData.EventId = rdr.GetInt64(3).ToString();
 					objRmdData.EventTitle = rdr.GetString(4);
@@ -102,7 +100,7 @@ namespace DataAccess.Reminder
 				{
 					objRmdData = new ReminderData();
 					objRmdData.UserName	= rdr.GetString(0);
-					objRmdData.Mobile1 = rdr.GetString(0);
+					objRmdData.Mobile1 = rdr.GetString(1);
 					objRmdData.CalendarName = rdr.GetString(2);
 					objRmdData.EventId = rdr.GetInt64(3).ToString();
 					objRmdData.EventTitle = rdr.GetString(4);
