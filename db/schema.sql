@@ -354,6 +354,11 @@ CREATE FUNCTION in_mode(startdate timestamp, mode text, currdate timestamp) RETU
 		ELSE true END
 $$;
 
+-- Whether the user may see the event: the user's own, or one shared ('S').
+CREATE FUNCTION may_see(eventid bigint, userid bigint) RETURNS boolean LANGUAGE sql AS $$
+	SELECT EXISTS (SELECT 1 FROM tbl_events WHERE event_id = eventid AND (user_id = userid OR share_status = 'S'))
+$$;
+
 -- The events of the user's calendar that overlap the days from firstdate to lastdate.
 CREATE FUNCTION "spCalendarViews;3"(userid bigint, calendarid bigint, firstdate timestamp, lastdate timestamp)
 	RETURNS TABLE (event_id bigint, event_title text, event_type text, start_date timestamp, end_date timestamp,
@@ -403,18 +408,6 @@ CREATE FUNCTION "spEventManagement;4"(userid bigint, calendarid bigint, eventid 
 	DELETE FROM tbl_events WHERE event_id = eventid AND calendar_id = calendarid AND user_id = userid;
 $$;
 
--- The user's events chosen by mode (see in_mode).
-CREATE FUNCTION "spEventManagement;5"(userid bigint, mode text, currdate timestamp)
-	RETURNS TABLE (event_id bigint, event_title text, calendar_id bigint, calendar_name text, start_date timestamp,
-		event_location text, event_type text, event_status text, share_status text, comment_count int)
-	LANGUAGE sql AS $$
-	SELECT e.event_id, e.event_title, e.calendar_id, c.calendar_name, e.start_date, e.event_location, e.event_type,
-		e.event_status, e.share_status, comment_count(e.event_id)
-	FROM tbl_events e JOIN tbl_calendars c ON c.calendar_id = e.calendar_id
-	WHERE e.user_id = userid AND in_mode(e.start_date, mode, currdate)
-	ORDER BY e.start_date, e.event_id
-$$;
-
 -- The events of the user's calendar.
 CREATE FUNCTION "spEventManagement;6"(userid bigint, calendarid bigint)
 	RETURNS TABLE (event_id bigint, event_title text, calendar_id bigint, start_date timestamp, event_location text,
@@ -423,16 +416,6 @@ CREATE FUNCTION "spEventManagement;6"(userid bigint, calendarid bigint)
 		comment_count(event_id)
 	FROM tbl_events WHERE calendar_id = calendarid AND user_id = userid
 	ORDER BY start_date, event_id
-$$;
-
--- An event as the user may view it: the user's own, or one shared ('S').
-CREATE FUNCTION "spEventManagement;7"(userid bigint, eventid bigint)
-	RETURNS TABLE (start_date timestamp, end_date timestamp, event_title text, event_type text, event_description text,
-		event_status text, share_status text, comment_count int, event_location text, reminder_mode text,
-		recurring_mode text, category_id bigint, calendar_id bigint) LANGUAGE sql AS $$
-	SELECT start_date, end_date, event_title, event_type, event_description, event_status, share_status,
-		comment_count(event_id), event_location, reminder_mode, recurring_mode, category_id, calendar_id
-	FROM tbl_events WHERE event_id = eventid AND (user_id = userid OR share_status = 'S')
 $$;
 
 -- All users' events chosen by mode (see in_mode).
@@ -455,6 +438,23 @@ CREATE FUNCTION "spEventManagement;9"(eventid bigint)
 	SELECT start_date, end_date, event_title, event_type, event_description, event_status, share_status,
 		comment_count(event_id), event_location, reminder_mode, recurring_mode, category_id, calendar_id
 	FROM tbl_events WHERE event_id = eventid
+$$;
+
+-- The user's events chosen by mode (see in_mode).
+CREATE FUNCTION "spEventManagement;5"(userid bigint, mode text, currdate timestamp)
+	RETURNS TABLE (event_id bigint, event_title text, calendar_id bigint, calendar_name text, start_date timestamp,
+		event_location text, event_type text, event_status text, share_status text, comment_count int)
+	LANGUAGE sql AS $$
+	SELECT * FROM "spEventManagement;8"(mode, currdate)
+	WHERE event_id IN (SELECT event_id FROM tbl_events WHERE user_id = userid)
+$$;
+
+-- An event as the user may view it (see may_see).
+CREATE FUNCTION "spEventManagement;7"(userid bigint, eventid bigint)
+	RETURNS TABLE (start_date timestamp, end_date timestamp, event_title text, event_type text, event_description text,
+		event_status text, share_status text, comment_count int, event_location text, reminder_mode text,
+		recurring_mode text, category_id bigint, calendar_id bigint) LANGUAGE sql AS $$
+	SELECT * FROM "spEventManagement;9"(eventid) WHERE may_see(eventid, userid)
 $$;
 
 -- The events of the user's calendar that start from firstdate and before lastdate, to export.
@@ -512,22 +512,11 @@ CREATE FUNCTION "spCategoryManagement;6"(categoryname text, OUT categoryid bigin
 	INSERT INTO tbl_categories (category_name) VALUES (categoryname) RETURNING category_id
 $$;
 
--- The comments on an event that the user may see (the user's own event, or a shared one).
-CREATE FUNCTION "CommentManagement;1"(eventid bigint, userid bigint)
-	RETURNS TABLE (comment_id bigint, event_id bigint, user_id bigint, full_name text, comment_text text,
-		post_date timestamp) LANGUAGE sql AS $$
-	SELECT m.comment_id, m.event_id, m.user_id, u.first_name || ' ' || u.last_name, m.comment_text, m.post_date
-	FROM tbl_comments m JOIN tbl_users u ON u.user_id = m.user_id JOIN tbl_events e ON e.event_id = m.event_id
-	WHERE m.event_id = eventid AND (e.user_id = userid OR e.share_status = 'S')
-	ORDER BY m.post_date, m.comment_id
-$$;
-
--- Add a comment to an event that the user may see.
+-- Add a comment to an event that the user may see (see may_see).
 CREATE FUNCTION "CommentManagement;2"(eventid bigint, userid bigint, comment text, commentdate timestamp)
 	RETURNS void LANGUAGE sql AS $$
 	INSERT INTO tbl_comments (event_id, user_id, comment_text, post_date)
-	SELECT event_id, userid, comment, commentdate FROM tbl_events
-	WHERE event_id = eventid AND (user_id = userid OR share_status = 'S')
+	SELECT eventid, userid, comment, commentdate WHERE may_see(eventid, userid)
 $$;
 
 -- All comments on an event, for the administrator.
@@ -540,6 +529,13 @@ CREATE FUNCTION "CommentManagement;3"(eventid bigint)
 	ORDER BY m.post_date, m.comment_id
 $$;
 
+-- The comments on an event that the user may see (see may_see).
+CREATE FUNCTION "CommentManagement;1"(eventid bigint, userid bigint)
+	RETURNS TABLE (comment_id bigint, event_id bigint, user_id bigint, full_name text, comment_text text,
+		post_date timestamp) LANGUAGE sql AS $$
+	SELECT * FROM "CommentManagement;3"(eventid) WHERE may_see(eventid, userid)
+$$;
+
 -- The events whose owner's name, calendar name, title and location contain the text filters, in any
 -- case (an
 -- empty filter matches all) and whose category is categoryid (0 matches all), with the owner's id.
@@ -550,8 +546,10 @@ CREATE FUNCTION search_events(username text, calendarname text, eventtitle text,
 	SELECT e.user_id, u.user_name, c.calendar_name, e.event_id, e.event_title, e.start_date, e.event_type,
 		e.event_location, e.event_status, e.share_status, comment_count(e.event_id)
 	FROM tbl_events e JOIN tbl_users u ON u.user_id = e.user_id JOIN tbl_calendars c ON c.calendar_id = e.calendar_id
-	WHERE strpos(lower(u.user_name), lower(coalesce(username, ''))) > 0 AND strpos(lower(c.calendar_name), lower(coalesce(calendarname, ''))) > 0
-		AND strpos(lower(e.event_title), lower(coalesce(eventtitle, ''))) > 0 AND strpos(lower(e.event_location), lower(coalesce(location, ''))) > 0
+	WHERE strpos(lower(u.user_name), lower(coalesce(username, ''))) > 0
+		AND strpos(lower(c.calendar_name), lower(coalesce(calendarname, ''))) > 0
+		AND strpos(lower(e.event_title), lower(coalesce(eventtitle, ''))) > 0
+		AND strpos(lower(e.event_location), lower(coalesce(location, ''))) > 0
 		AND (coalesce(categoryid, 0) = 0 OR e.category_id = categoryid)
 	ORDER BY e.start_date, e.event_id
 $$;
@@ -768,13 +766,13 @@ CREATE FUNCTION "spInvitationManagment;4"(userid bigint, groupid bigint, OUT gro
 	SELECT group_name FROM tbl_groups WHERE group_id = groupid
 $$;
 
--- Invite one member to an event that the user may see.
+-- Invite one member to an event that the user may see (see may_see).
 CREATE FUNCTION "spInvitationManagment;5"(userid bigint, eventid bigint, recieverid bigint, senddate timestamp)
 	RETURNS void LANGUAGE sql AS $$
 	INSERT INTO tbl_invitations (invitation_title, sender_id, reciever_id, sent_date, invitation_status, ref_id,
 		invitation_type, invitation_description)
 	SELECT 'Invitation to ' || event_title, userid, recieverid, senddate, 'P', event_id, 'E', event_description
-	FROM tbl_events WHERE event_id = eventid AND (user_id = userid OR share_status = 'S')
+	FROM tbl_events WHERE event_id = eventid AND may_see(eventid, userid)
 $$;
 
 -- Reply to an event invitation: the reply is an invitation of its own type, about the event.

@@ -27,7 +27,7 @@ CREATE DATABASE calendar OWNER calendar;
 SQL
 PGPASSWORD=calendar psql -q -h localhost -U calendar -d calendar -v ON_ERROR_STOP=1 -f db/schema.sql
 
-dotnet build stubs/SqlServerStandIn -c Release -nologo -v quiet
+dotnet build stubs/SqlServerStandIn -c Release -nologo -v quiet -clp:NoSummary
 log=$(mktemp)
 dotnet stubs/SqlServerStandIn/bin/Release/net10.0/SqlServerStandIn.dll >"$log" 2>&1 &
 standin=$!
