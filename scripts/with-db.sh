@@ -6,11 +6,14 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
-if ! command -v pg_ctlcluster >/dev/null 2>&1; then
+# The newest PostgreSQL server installed, else Debian's
+server=$(ls -d /usr/lib/postgresql/*/bin/postgres 2>/dev/null | sort -V | tail -n 1 || true)
+if [ -z "$server" ]; then
 	apt-get update
-	apt-get install -y postgresql
+	DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
+	server=$(ls -d /usr/lib/postgresql/*/bin/postgres | sort -V | tail -n 1)
 fi
-ver=$(ls /usr/lib/postgresql | sort -n | tail -n 1)
+ver=$(basename "$(dirname "$(dirname "$server")")")
 pg_lsclusters -h | grep -q "^$ver main " || pg_createcluster "$ver" main
 pg_ctlcluster "$ver" main status >/dev/null 2>&1 || pg_ctlcluster "$ver" main start
 until pg_isready -q; do sleep 1; done
