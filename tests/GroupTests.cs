@@ -11,36 +11,10 @@ namespace DataAccess.Tests
 {
 	public class GroupTests
 	{
-		private static GroupData NewGroupData(long ownerId, string name)
-		{
-			GroupData g = new GroupData();
-			g.UserId = ownerId.ToString();
-			g.GroupName = name;
-			g.CreatedDate = DateTime.Now;
-			g.Description = "Friends of " + name;
-			return g;
-		}
-
-		/// <summary>
-		/// Creates a group of the owner; returns its id.
-		/// </summary>
-		public static string NewGroup(long ownerId, string name)
-		{
-			GroupData g = NewGroupData(ownerId, name);
-			int status = 1;
-			new GroupDAL().CreateGroup(ref g, ref status);
-			GroupDataCollection groups = new GroupDataCollection();
-			new GroupDAL().GetGroupsById(ownerId.ToString(), ref groups);
-			foreach(GroupData found in groups)
-				if(found.GroupName == name)
-					return found.GroupId;
-			throw new InvalidOperationException("group not created");
-		}
-
 		/// <summary>
 		/// Adds the users to the owner's group and invites them.
 		/// </summary>
-		public static void AddAndInvite(long ownerId, string groupId, params long[] memberIds)
+		private static void AddAndInvite(long ownerId, string groupId, params long[] memberIds)
 		{
 			UserDataCollection members = new UserDataCollection();
 			foreach(long id in memberIds)
@@ -55,7 +29,7 @@ namespace DataAccess.Tests
 			Assert.Equal(1, status);
 		}
 
-		public static InvitationDataCollection InvitationsOf(long userId)
+		private static InvitationDataCollection InvitationsOf(long userId)
 		{
 			InvitationDataCollection received = new InvitationDataCollection();
 			Assert.True(new InvitationDAL().getAllInvitatons(userId.ToString(), ref received));
@@ -82,7 +56,7 @@ namespace DataAccess.Tests
 		{
 			long owner = Site.Register(Site.NewName("grp"));
 			GroupDAL dal = new GroupDAL();
-			GroupData g = NewGroupData(owner, "Chess");
+			GroupData g = Site.NewGroupData(owner, "Chess");
 			int status = 1;
 			Assert.True(dal.CreateGroup(ref g, ref status));
 			Assert.Equal(0, status);
@@ -106,8 +80,8 @@ namespace DataAccess.Tests
 		{
 			long owner = Site.Register(Site.NewName("own"));
 			long other = Site.Register(Site.NewName("oth"));
-			GroupData g = NewGroupData(other, "Golf");
-			g.GroupId = NewGroup(owner, "Golf");
+			GroupData g = Site.NewGroupData(other, "Golf");
+			g.GroupId = Site.NewGroup(owner, "Golf");
 			GroupDAL dal = new GroupDAL();
 			Assert.False(dal.UpdateGroup(ref g));
 			Assert.False(dal.DeleteGroup(ref g));
@@ -133,7 +107,7 @@ namespace DataAccess.Tests
 			long owner = Site.Register(ownerName);
 			long first = Site.Register(Site.NewName("m1"));
 			long second = Site.Register(Site.NewName("m2"));
-			string group = NewGroup(owner, "Book club");
+			string group = Site.NewGroup(owner, "Book club");
 			GroupDAL dal = new GroupDAL();
 
 			UserDataCollection addable = new UserDataCollection();
@@ -170,7 +144,7 @@ namespace DataAccess.Tests
 			long owner = Site.Register(Site.NewName("own"));
 			long member = Site.Register(Site.NewName("mem"));
 			long stranger = Site.Register(Site.NewName("str"));
-			string group = NewGroup(owner, "Choir");
+			string group = Site.NewGroup(owner, "Choir");
 			AddAndInvite(owner, group, member);
 			InvitationDAL dal = new InvitationDAL();
 			string invitation = InvitationsOf(member)[0].InvitationId;
@@ -205,7 +179,7 @@ namespace DataAccess.Tests
 			long owner = Site.Register(Site.NewName("own"));
 			long member = Site.Register(Site.NewName("mem"));
 			long stranger = Site.Register(Site.NewName("str"));
-			string group = NewGroup(owner, "Hikers");
+			string group = Site.NewGroup(owner, "Hikers");
 			AddAndInvite(owner, group, member);
 			DataAccess.Holiday.HolidayDAL dal = new DataAccess.Holiday.HolidayDAL();
 
@@ -222,7 +196,7 @@ namespace DataAccess.Tests
 			long owner = Site.Register(Site.NewName("own"));
 			string name = Site.NewName("srch");
 			long wanted = Site.Register(name);
-			string group = NewGroup(owner, "Runners");
+			string group = Site.NewGroup(owner, "Runners");
 			SearchDAL dal = new SearchDAL();
 
 			UserDataCollection found = new UserDataCollection();
@@ -242,7 +216,7 @@ namespace DataAccess.Tests
 		{
 			long owner = Site.Register(Site.NewName("own"));
 			long member = Site.Register(Site.NewName("mem"));
-			string group = NewGroup(owner, "Band");
+			string group = Site.NewGroup(owner, "Band");
 			AddAndInvite(owner, group, member);
 			string name = null;
 			InvitationDAL dal = new InvitationDAL();

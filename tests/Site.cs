@@ -3,16 +3,18 @@ using System.Configuration;
 using System.Data.SqlClient;
 using BusinessObjects.Calendar;
 using BusinessObjects.Event;
+using BusinessObjects.Group;
 using BusinessObjects.Users;
 using DataAccess.CalendarViews;
 using DataAccess.Events;
+using DataAccess.Group;
 using DataAccess.UserManagment;
 
 namespace DataAccess.Tests
 {
 	/// <summary>
-	/// What the tests do as the site does: users with names of their own, their calendars and events,
-	/// and what only SQL sets.
+	/// What the tests do as the site does: users with names of their own, their calendars, events and
+	/// groups, and what only SQL sets.
 	/// </summary>
 	public static class Site
 	{
@@ -113,6 +115,33 @@ namespace DataAccess.Tests
 		public static string AddEvent(long userId, string calendarId, string title, DateTime start, string type, string share)
 		{
 			return AddEvent(NewEventData(userId, calendarId, title, start, type, share));
+		}
+
+		public static GroupData NewGroupData(long ownerId, string name)
+		{
+			GroupData g = new GroupData();
+			g.UserId = ownerId.ToString();
+			g.GroupName = name;
+			g.CreatedDate = DateTime.Now;
+			g.Description = "Friends of " + name;
+			return g;
+		}
+
+		/// <summary>
+		/// Creates a group of the owner; returns its id.
+		/// </summary>
+		public static string NewGroup(long ownerId, string name)
+		{
+			GroupData g = NewGroupData(ownerId, name);
+			int status = 1;
+			GroupDAL dal = new GroupDAL();
+			dal.CreateGroup(ref g, ref status);
+			GroupDataCollection groups = new GroupDataCollection();
+			dal.GetGroupsById(ownerId.ToString(), ref groups);
+			foreach(GroupData found in groups)
+				if(found.GroupName == name)
+					return found.GroupId;
+			throw new InvalidOperationException("group not created");
 		}
 
 		/// <summary>

@@ -20,7 +20,7 @@ namespace DataAccess.Tests
 		public void TaggedPersonAcceptsTheMembershipByLoggingIn()
 		{
 			long owner = Site.Register(Site.NewName("own"));
-			string group = GroupTests.NewGroup(owner, "Neighbours");
+			string group = Site.NewGroup(owner, "Neighbours");
 			string name = Site.NewName("tag");
 			long tagged = Site.Register(name);
 			TagDAL dal = new TagDAL();
@@ -62,7 +62,7 @@ namespace DataAccess.Tests
 		{
 			long owner = Site.Register(Site.NewName("own"));
 			long other = Site.Register(Site.NewName("oth"));
-			string group = GroupTests.NewGroup(owner, "Private");
+			string group = Site.NewGroup(owner, "Private");
 			TagData tag = new TagData();
 			tag.TaggedBy = other.ToString();
 			tag.TaggedDate = DateTime.Now;
