@@ -1,7 +1,6 @@
 using System;
 using BusinessObjects.Calendar;
 using BusinessObjects.Event;
-using DataAccess.Calendar;
 using DataAccess.CalendarViews;
 using DataAccess.Events;
 using Xunit;
@@ -30,12 +29,7 @@ namespace DataAccess.Tests
 			Site.AddEvent(user, work, "Dentist", March10, "A", "P");
 			Site.AddEvent(user, work, "Doctor", March10, "A", "P");
 			Site.AddEvent(user, work, "Report", March10, "T", "P");
-			HolidayDALClass holiday = new HolidayDALClass();
-			holiday.CalendarId = new long[] { long.Parse(work) };
-			holiday.HolidayDate = March10;
-			holiday.Title = "Spring day";
-			holiday.Description = "Office closed";
-			holiday.InsertHoliday();
+			Site.AddHoliday(user, March10, work);
 
 			CalendarDataCollection list = new CalendarDataCollection();
 			Assert.True(new CalendarDAL().GetCalendersById(user.ToString(), ref list));

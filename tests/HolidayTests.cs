@@ -24,13 +24,7 @@ namespace DataAccess.Tests
 			long user = Site.Register(Site.NewName("hol"));
 			string first = Site.NewCalendar(user, "Work");
 			string second = Site.NewCalendar(user, "Home");
-			HolidayDALClass dal = new HolidayDALClass();
-			dal.UserId = user;
-			dal.CalendarId = new long[] { long.Parse(first), long.Parse(second) };
-			dal.HolidayDate = May1;
-			dal.Title = "Labour Day";
-			dal.Description = "Public holiday";
-			dal.InsertHoliday();
+			HolidayDALClass dal = Site.AddHoliday(user, May1, first, second);
 			Assert.Equal("HolidayInserted", dal.DBResult);
 			Assert.Equal(1, dal.RecAffected);
 
@@ -73,12 +67,7 @@ namespace DataAccess.Tests
 			long owner = Site.Register(Site.NewName("own"));
 			long other = Site.Register(Site.NewName("oth"));
 			string cal = Site.NewCalendar(owner, "Work");
-			HolidayDALClass dal = new HolidayDALClass();
-			dal.CalendarId = new long[] { long.Parse(cal) };
-			dal.HolidayDate = May1;
-			dal.Title = "Labour Day";
-			dal.Description = "Public holiday";
-			dal.InsertHoliday();
+			Site.AddHoliday(owner, May1, cal);
 
 			Assert.Equal(0, InPeriod(other, cal).Count);
 			HolidayDALClass single = new HolidayDALClass();

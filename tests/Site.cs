@@ -5,6 +5,7 @@ using BusinessObjects.Calendar;
 using BusinessObjects.Event;
 using BusinessObjects.Group;
 using BusinessObjects.Users;
+using DataAccess.Calendar;
 using DataAccess.CalendarViews;
 using DataAccess.Events;
 using DataAccess.Group;
@@ -115,6 +116,22 @@ namespace DataAccess.Tests
 		public static string AddEvent(long userId, string calendarId, string title, DateTime start, string type, string share)
 		{
 			return AddEvent(NewEventData(userId, calendarId, title, start, type, share));
+		}
+
+		/// <summary>
+		/// Adds the holiday "Labour Day" on that date to each of the calendars; returns the DAL object
+		/// with its result.
+		/// </summary>
+		public static HolidayDALClass AddHoliday(long userId, DateTime date, params string[] calendarIds)
+		{
+			HolidayDALClass dal = new HolidayDALClass();
+			dal.UserId = userId;
+			dal.CalendarId = Array.ConvertAll(calendarIds, long.Parse);
+			dal.HolidayDate = date;
+			dal.Title = "Labour Day";
+			dal.Description = "Public holiday";
+			dal.InsertHoliday();
+			return dal;
 		}
 
 		public static GroupData NewGroupData(long ownerId, string name)
