@@ -8,6 +8,9 @@
 -- 'A' appointment, 'T' task; share status 'S' shared with every user, anything else private; reminder
 -- mode 'N' or '' none, anything else asks for a reminder; invitation status 'P' pending, else as answered;
 -- invitation type 'G' to a group, 'E' to an event, anything else a reply.
+-- Passwords are kept as salted bcrypt hashes (pgcrypto's crypt), never in clear.
+
+CREATE EXTENSION IF NOT EXISTS pgcrypto;
 
 CREATE TABLE tbl_questions (
 	question_id bigserial PRIMARY KEY,
@@ -164,7 +167,7 @@ CREATE FUNCTION "spUserManagement;1"(username text, pwd text, fname text, lname 
 	WITH created AS (
 		INSERT INTO tbl_users (user_name, user_pwd, first_name, last_name, address_1, address_2, mobile_1, mobile_2,
 			phone_no, email_id, question_id, secure_answer, user_style, register_date)
-		VALUES (username, pwd, fname, lname, address1, address2, mobile1, mobile2, phone, emailid, secureqid, answer,
+		VALUES (username, crypt(pwd, gen_salt('bf', 10)), fname, lname, address1, address2, mobile1, mobile2, phone, emailid, secureqid, answer,
 			style, registerdate)
 		ON CONFLICT (user_name) DO NOTHING
 		RETURNING 1)
@@ -174,7 +177,7 @@ $$;
 -- Log in an active user: the user's id and style, or NULL when name and password match no active user.
 CREATE FUNCTION "spUserManagement;2"(username text, pwd text, OUT userid bigint, OUT style text) LANGUAGE sql AS $$
 	SELECT user_id, user_style FROM tbl_users
-	WHERE user_name = username AND user_pwd = pwd AND account_status = 'ACT'
+	WHERE user_name = username AND user_pwd = crypt(pwd, user_pwd) AND account_status = 'ACT'
 $$;
 
 -- The security questions offered at registration.
@@ -182,11 +185,14 @@ CREATE FUNCTION "spUserManagement;4"() RETURNS TABLE (question_id bigint, questi
 	SELECT question_id, question_text FROM tbl_questions ORDER BY question_id
 $$;
 
--- Forgotten password: the user whose e-mail and security answer match.
+-- Forgotten password: the user whose e-mail and security answer match, with a new random password that
+-- replaces the old one (which is kept only as a hash).
 CREATE FUNCTION "spUserManagement;5"(emailid text, answer text)
 	RETURNS TABLE (user_id bigint, first_name text, last_name text, user_name text, user_pwd text) LANGUAGE sql AS $$
-	SELECT user_id, first_name, last_name, user_name, user_pwd FROM tbl_users
+	WITH fresh AS (SELECT encode(gen_random_bytes(6), 'hex') AS pwd)
+	UPDATE tbl_users SET user_pwd = crypt(fresh.pwd, gen_salt('bf', 10)) FROM fresh
 	WHERE email_id = emailid AND secure_answer = answer
+	RETURNING user_id, first_name, last_name, user_name, fresh.pwd
 $$;
 
 -- Forgotten password: the security question of the user with this e-mail.
@@ -213,8 +219,8 @@ $$;
 CREATE FUNCTION "spUserManagement;8"(userid bigint, oldpassword text, newpassword text, OUT status int)
 	LANGUAGE sql AS $$
 	WITH updated AS (
-		UPDATE tbl_users SET user_pwd = newpassword
-		WHERE user_id = userid AND (oldpassword = '' OR user_pwd = oldpassword)
+		UPDATE tbl_users SET user_pwd = crypt(newpassword, gen_salt('bf', 10))
+		WHERE user_id = userid AND (oldpassword = '' OR user_pwd = crypt(oldpassword, user_pwd))
 		RETURNING 1)
 	SELECT coalesce((SELECT 1 FROM updated), -1)
 $$;
@@ -232,7 +238,7 @@ $$;
 -- Log in an active administrator: the id and style, or NULL when no administrator matches.
 CREATE FUNCTION "spUserManagement;10"(username text, pwd text, OUT userid bigint, OUT style text) LANGUAGE sql AS $$
 	SELECT user_id, user_style FROM tbl_users
-	WHERE user_name = username AND user_pwd = pwd AND account_status = 'ACT' AND is_admin
+	WHERE user_name = username AND user_pwd = crypt(pwd, user_pwd) AND account_status = 'ACT' AND is_admin
 $$;
 
 -- The users listed for the administrator (all but the administrator himself), with their calendar counts.
@@ -810,7 +816,7 @@ DECLARE
 	member bigint;
 BEGIN
 	SELECT user_id INTO member FROM tbl_users
-	WHERE user_name = username AND user_pwd = password AND account_status = 'ACT';
+	WHERE user_name = username AND user_pwd = crypt(password, user_pwd) AND account_status = 'ACT';
 	IF member IS NULL THEN
 		status := 0;
 		RETURN;

@@ -81,8 +81,11 @@ namespace DataAccess.Tests
 			right.Answer = "Smith";
 			Assert.Equal(1, dal.CheckEmailSecurityQs(ref right));
 			Assert.Equal(name, right.UserName);
-			Assert.Equal("mypass", right.Pword);
 			Assert.Equal("Ann", right.FirstName);
+			// The stored password is not given away: a new one is, and it replaces the old
+			Assert.NotEqual("mypass", right.Pword);
+			Assert.True(LogIn(name, right.Pword));
+			Assert.False(LogIn(name, "mypass"));
 		}
 
 		[Fact]
@@ -217,7 +220,8 @@ namespace DataAccess.Tests
 		[Fact]
 		public void CmsPageIsFoundReadAndUpdated()
 		{
-			string conStr = "Provider=SQLOLEDB;" + ConfigurationSettings.AppSettings["SqlConString"];
+			// A pool of one connection: each call must give it back for the next to run
+			string conStr = "Provider=SQLOLEDB;" + ConfigurationSettings.AppSettings["SqlConString"] + ";Max Pool Size=1;Connect Timeout=3";
 			CMSDal dal = new CMSDal();
 			CMSData page = new CMSData();
 			page.ConStr = conStr;

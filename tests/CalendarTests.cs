@@ -25,6 +25,14 @@ namespace DataAccess.Tests
 			long user = Site.Register(Site.NewName("cal"));
 			string work = Site.NewCalendar(user, "Work");
 			Site.NewCalendar(user, "Home");
+			// One with no description is refused, not thrown
+			CalendarData blank = new CalendarData();
+			blank.UserId = user.ToString();
+			blank.CalendarName = "Blank";
+			blank.CreatedDate = DateTime.Now;
+			blank.GroupId = "0";
+			blank.PictureSchemeId = "1";
+			Assert.False(new CalendarDAL().CreateCalender(ref blank));
 			Site.AddEvent(user, work, "Review", March10, "E", "P");
 			Site.AddEvent(user, work, "Dentist", March10, "A", "P");
 			Site.AddEvent(user, work, "Doctor", March10, "A", "P");

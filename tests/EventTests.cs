@@ -46,6 +46,8 @@ namespace DataAccess.Tests
 			Assert.Equal(March10.AddHours(1), march[0].EndDate);
 			Assert.Equal("NO", march[0].RecurringMode);
 			Assert.Equal(0, dal.GetEventsForPeriod(user.ToString(), cal, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30)).Count);
+			// No user id: a failure, told apart from an empty period
+			Assert.Null(dal.GetEventsForPeriod("", cal, new DateTime(2026, 3, 1), new DateTime(2026, 3, 10)));
 
 			EventData read = Details(user, cal, id);
 			Assert.Equal("About Review", read.Description);
@@ -171,6 +173,15 @@ namespace DataAccess.Tests
 			Assert.Equal(2, events.Count);
 			Assert.Equal("Two", events[1].EventTitle);
 			Assert.Equal("0", Details(user, cal, events[1].EventId).CategoryId);
+
+			// An import that fails partway adds none of its events
+			EventDataCollection broken = new EventDataCollection();
+			broken.Add(Site.NewEventData(0, "0", "Three", March10, "E", "P"));
+			broken.Add(Site.NewEventData(0, "0", null, March10, "E", "P"));
+			Assert.False(dal.InsertImportedEvent(user.ToString(), cal, broken));
+			events = new EventDataCollection();
+			dal.GetAllEventsWithCalendarId(user.ToString(), cal, ref events);
+			Assert.Equal(2, events.Count);
 		}
 	}
 }

@@ -19,11 +19,9 @@ namespace DataAccess.CMS
 			conStr   = myData1.ConStr;
 			pageName = myData1.PageName ;
 
-			// This connection is never closed here, unlike in getCMS.
-			OleDbConnection myConnection;
+			OleDbConnection myConnection = new OleDbConnection(conStr);
 			try
 			{
-				myConnection = new OleDbConnection(conStr);
 				myConnection.Open();
 				OleDbCommand myCommand         = new OleDbCommand();
 				myCommand.Connection           = myConnection;
@@ -44,6 +42,11 @@ namespace DataAccess.CMS
 			catch ( OleDbException ex1 )
 			{
 				return false;
+			}
+			finally
+			{
+				myConnection.Close();
+				myConnection = null;
 			}
 		}
 
@@ -93,10 +96,9 @@ namespace DataAccess.CMS
 			conStr   = myData1.ConStr;
 			pageID   = myData1.PageId ;
 
-			OleDbConnection myConnection;
+			OleDbConnection myConnection = new OleDbConnection(conStr);
 			try
 			{
-				myConnection            = new OleDbConnection(conStr);
 				myConnection.Open();
 				OleDbCommand myCommand  = new OleDbCommand();
 				myCommand.Connection    = myConnection;
@@ -104,7 +106,7 @@ namespace DataAccess.CMS
 				// Values must be added in the order of the placeholders: page data first, then id.
 				myCommand.Parameters.AddWithValue("?", myData1.pdata.ToString());
 				myCommand.Parameters.AddWithValue("?", pageID.ToString());
-				// False when no row has this id; the connection is not closed on any path.
+				// False when no row has this id.
 				int retVal              = myCommand.ExecuteNonQuery();		
 				if(retVal >0)
 					return true;
@@ -115,6 +117,11 @@ namespace DataAccess.CMS
 			catch ( OleDbException ex1 )
 			{
 				return false;
+			}
+			finally
+			{
+				myConnection.Close();
+				myConnection = null;
 			}
 		}
 

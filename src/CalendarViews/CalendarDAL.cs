@@ -43,11 +43,11 @@ namespace DataAccess.CalendarViews
 			parms[5] = new SqlParameter("@SchemeId",SqlDbType.BigInt);
 			parms[5].Value= ObjCldData.PictureSchemeId;
 
-            // The concatenated parameter values are never read afterwards. A null Value here
-            // throws before the try block, so the caller gets an exception instead of false.
+            // The concatenated parameter values are never read afterwards. A null Value adds
+            // nothing here and leaves the procedure call to fail, so the caller gets false.
             string str = "";
             for(int i=0;i<5;i++)
-                str +=parms[i].Value.ToString();
+                str +=Convert.ToString(parms[i].Value);
 			//Create connection objecy
 			SqlConnection con = new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["SqlConString"]);
 			try

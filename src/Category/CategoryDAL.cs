@@ -224,7 +224,7 @@ namespace DataAccess.Category
 				con.Close();
 				con = null;
 			}
-			return true;
+			return statusFlag;
 		}
 
 

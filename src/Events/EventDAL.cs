@@ -2,6 +2,7 @@ using System;
 using System.Data.Sql;
 using System.Data;
 using System.Data.SqlClient ;
+using System.Transactions;
 using Microsoft.ApplicationBlocks.Data;
 using BusinessObjects.Event  ;
 
@@ -18,8 +19,7 @@ namespace DataAccess.Events
 		#region <GetEventsForPeriod>
 		/// <summary>
 		/// Returns the user's events in one calendar between two dates from "spCalendarViews;3". On
-		/// any exception it returns whatever rows were read so far, possibly an empty collection,
-		/// so callers cannot tell a failure from an empty period.
+		/// any exception it returns null, so callers can tell a failure from an empty period.
 		/// </summary>
 		public EventDataCollection GetEventsForPeriod(string userId, string calenderId,DateTime firstDate,DateTime lastDate)
 		{
@@ -55,7 +55,7 @@ namespace DataAccess.Events
 					objEvt=new EventData();
 					// Column positions must follow the procedure's result order: id, title, type,
 					// start, end, recurring mode. A NULL in any column makes the Get call throw,
-					// which ends the read early.
+					// which ends the read as a failure.
 					objEvt.EventId=dr.GetInt64(0).ToString() ;
 					objEvt.EventTitle =dr.GetString (1);
 					objEvt.EventType=dr.GetString(2) ;
@@ -71,7 +71,7 @@ namespace DataAccess.Events
 			{
 				// Returning here still runs the finally block, so the connection is closed on both
 				// paths.
-				return objEvtDataColl;
+				return null;
 			}
 			finally
 			{
@@ -167,8 +167,8 @@ namespace DataAccess.Events
 				
 		/// <summary>
 		/// Inserts each event of the collection under the given user and calendar with its own
-		/// connection. There is no transaction, so a failure on the Nth event returns false while
-		/// events 0..N-1 stay inserted. An empty collection opens no connection and returns true.
+		/// connection, all in one transaction, so a failure on the Nth event returns false and
+		/// events 0..N-1 are rolled back. An empty collection opens no connection and returns true.
 		/// </summary>
 		public bool InsertImportedEvent(string userId , string calendarId,EventDataCollection ObjEvtColl)
 		{
@@ -178,6 +178,8 @@ namespace DataAccess.Events
 			// The SqlParameter objects are rebuilt on every pass because a parameter added to one
 			// command's collection cannot be added to the next command's collection. Reusing the
 			// old instances would fail on the second event.
+			// Each pass's connection enlists in this scope; leaving it without Complete rolls back.
+			using TransactionScope scope = new TransactionScope();
 			for(int index=0 ; index < ObjEvtColl.Count;index++)
 			{
 				//Create connection object
@@ -243,6 +245,7 @@ namespace DataAccess.Events
 				}
 			}
 
+			scope.Complete();
 			return true ;
 		}
 		#endregion <EndInsertImportedEvent>	

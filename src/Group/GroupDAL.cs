@@ -483,6 +483,7 @@ namespace DataAccess.Group
 			try
 			{
 				int RecEffected=0;
+				bool allAdded=true;
 				// All members are added over one shared connection without a transaction. A
 				// failure partway through leaves the earlier members added.
 				for(i=0;i<ObjUserDataColl.Count;i++)
@@ -490,10 +491,12 @@ namespace DataAccess.Group
 					// One parameter array is reused, and only @MemberId changes on each pass.
 					param[2].Value=ObjUserDataColl[i].UserID;
 					RecEffected = SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;8",param);
+					if(RecEffected < 1)
+						allAdded=false;
 				}
-				// Only the last call's row count is checked. For an empty collection RecEffected
-				// stays 0, so the method returns false.
-				if(RecEffected < 1)
+				// False when any call added no row. For an empty collection RecEffected stays 0,
+				// so the method returns false.
+				if(RecEffected < 1 || !allAdded)
 					return false;
 			}
 			catch(Exception)

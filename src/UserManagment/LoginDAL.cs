@@ -36,7 +36,7 @@ namespace DataAccess.UserManagment
 				myConnection.Open();
 				
 				myDataSet = SqlHelper.ExecuteDataset(myConnection, CommandType.StoredProcedure,"spExportCalendandarEvents",param);				
-				UserId = Convert.ToInt32(param[0].Value);
+				UserId = Convert.ToInt64(param[0].Value);
 			}
 			catch(Exception)
 			{
@@ -71,7 +71,7 @@ namespace DataAccess.UserManagment
 			{
 				myConnection.Open();
 				SqlHelper.ExecuteNonQuery(myConnection, CommandType.StoredProcedure, "spUserManagement;2", param);
-				UserId = Convert.ToInt32(param[2].Value);
+				UserId = Convert.ToInt64(param[2].Value);
 				style = param[3].Value.ToString();
 			}
 			catch(Exception)
@@ -107,7 +107,7 @@ namespace DataAccess.UserManagment
 			{
 				myConnection.Open();
 				SqlHelper.ExecuteNonQuery(myConnection, CommandType.StoredProcedure, "spUserManagement;10", param);
-				UserId = Convert.ToInt32(param[2].Value);
+				UserId = Convert.ToInt64(param[2].Value);
 				style = param[3].Value.ToString();
 			}
 			catch(Exception)

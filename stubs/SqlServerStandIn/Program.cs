@@ -1,7 +1,8 @@
 // Stand-in for SQL Server, which can't be had on these machines. A console program that listens on
 // loopback at the port of its own setting, accepts any log-in (sign-in is not rebuilt), speaks TDS 7.4
 // to the real System.Data.SqlClient and hands each call on to PostgreSQL through Npgsql: a stored
-// procedure is the PostgreSQL function of the same name (db/schema.sql), sp_executesql runs its text.
+// procedure is the PostgreSQL function of the same name (db/schema.sql), sp_executesql runs its text, and
+// a transaction that the client begins holds its calls until it ends.
 using System;
 using System.Configuration;
 using System.Net;

@@ -1,5 +1,6 @@
 // Part of the SQL Server stand-in (see Program.cs): one client connection. It reads the client's TDS
-// messages (PRELOGIN, LOGIN7, RPC) and answers each, running every call on its own PostgreSQL connection.
+// messages (PRELOGIN, LOGIN7, RPC, transaction requests) and answers each, running every call on its own
+// PostgreSQL connection.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,7 +16,10 @@ namespace SqlServerStandIn
 	public class TdsSession
 	{
 		// Message types of the packet header
-		private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, Attention = 0x06, Reply = 0x04;
+		private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, Attention = 0x06, Reply = 0x04, TransactionManager = 0x0E;
+		// Requests of a transaction manager message, and the ENVCHANGE types that answer them
+		private const ushort TmBegin = 5, TmCommit = 7, TmRollback = 8;
+		private const byte EnvBegin = 8, EnvCommit = 9, EnvRollback = 10;
 		// Tokens of a reply
 		private const byte ColMetadata = 0x81, Row = 0xD1, Done = 0xFD, DoneProc = 0xFE, DoneInProc = 0xFF;
 		private const byte ReturnStatus = 0x79, ReturnValue = 0xAC, Error = 0xAA, EnvChange = 0xE3, LoginAck = 0xAD;
@@ -43,6 +47,9 @@ namespace SqlServerStandIn
 		private NetworkStream stream;
 		private string pgConString;
 		private NpgsqlConnection pg;
+		// The transaction that the client began, if any, and the number that names it to the client
+		private NpgsqlTransaction clientTx;
+		private long clientTxId;
 		private MemoryStream reply = new MemoryStream();
 		private BinaryWriter w;
 		private byte packetId;
@@ -73,6 +80,9 @@ namespace SqlServerStandIn
 							break;
 						case Rpc:
 							DoRpc(msg);
+							break;
+						case TransactionManager:
+							DoTransaction(msg);
 							break;
 						case Attention:
 							WriteDone(Done, DoneAttn, 0, 0);
@@ -237,6 +247,43 @@ namespace SqlServerStandIn
 			}
 		}
 
+		// Begins, commits or rolls back the client's transaction, which every call runs in until it ends
+		private void DoTransaction(byte[] msg)
+		{
+			try
+			{
+				// Past ALL_HEADERS: the request
+				ushort request = BitConverter.ToUInt16(msg, BitConverter.ToInt32(msg, 0));
+				byte[] id = BitConverter.GetBytes(clientTxId);
+				if(request == TmBegin)
+				{
+					clientTx = pg.BeginTransaction();
+					id = BitConverter.GetBytes(++clientTxId);
+					WriteToken(EnvChange, delegate(BinaryWriter t) { t.Write(EnvBegin); t.Write((byte)id.Length); t.Write(id); t.Write((byte)0); });
+				}
+				else if(request == TmCommit || request == TmRollback)
+				{
+					if(request == TmCommit)
+						clientTx.Commit();
+					else
+						clientTx.Rollback();
+					clientTx.Dispose();
+					clientTx = null;
+					WriteToken(EnvChange, delegate(BinaryWriter t) { t.Write(request == TmCommit ? EnvCommit : EnvRollback); t.Write((byte)0); t.Write((byte)id.Length); t.Write(id); });
+				}
+				else
+					throw new NotSupportedException("transaction request " + request + " is not served by the stand-in");
+				WriteDone(Done, 0, 0, 0);
+			}
+			catch(Exception ex)
+			{
+				w.Flush();
+				reply.SetLength(0);
+				WriteError(ex.Message);
+				WriteDone(Done, DoneError, 0, 0);
+			}
+		}
+
 		private static List<Param> ReadParams(byte[] msg, int pos)
 		{
 			List<Param> all = new List<Param>();
@@ -256,7 +303,7 @@ namespace SqlServerStandIn
 			return all;
 		}
 
-		// Runs the call in one transaction. With output parameters, their values are the first row's
+		// Runs the call in the client's transaction, else in one of its own. With output parameters, their values are the first row's
 		// columns of the same names; without, the rows go back as result sets. The rows it inserted,
 		// updated or deleted are counted as SQL Server counts them.
 		private void Execute(string sql, List<Param> inputs, List<Param> outputs)
@@ -264,7 +311,8 @@ namespace SqlServerStandIn
 			Dictionary<string, object> firstRow = new Dictionary<string, object>();
 			bool resultSent = false;
 			long changed;
-			using(NpgsqlTransaction tx = pg.BeginTransaction())
+			NpgsqlTransaction tx = clientTx ?? pg.BeginTransaction();
+			try
 			{
 				long before = ChangedRows(tx);
 				using(NpgsqlCommand cmd = new NpgsqlCommand(sql, pg, tx))
@@ -293,7 +341,13 @@ namespace SqlServerStandIn
 					}
 				}
 				changed = ChangedRows(tx) - before;
-				tx.Commit();
+				if(tx != clientTx)
+					tx.Commit();
+			}
+			finally
+			{
+				if(tx != clientTx)
+					tx.Dispose();
 			}
 			if(changed > 0 || !resultSent)
 				WriteDone(DoneInProc, DoneMore | DoneCount, CmdInsert, changed);
