@@ -26,12 +26,8 @@ namespace DataAccess.Tests
 			string work = Site.NewCalendar(user, "Work");
 			Site.NewCalendar(user, "Home");
 			// One with no description is refused, not thrown
-			CalendarData blank = new CalendarData();
-			blank.UserId = user.ToString();
-			blank.CalendarName = "Blank";
-			blank.CreatedDate = DateTime.Now;
-			blank.GroupId = "0";
-			blank.PictureSchemeId = "1";
+			CalendarData blank = Site.NewCalendarData(user, "Blank");
+			blank.Description = null;
 			Assert.False(new CalendarDAL().CreateCalender(ref blank));
 			Site.AddEvent(user, work, "Review", March10, "E", "P");
 			Site.AddEvent(user, work, "Dentist", March10, "A", "P");

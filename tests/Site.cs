@@ -59,9 +59,9 @@ namespace DataAccess.Tests
 		}
 
 		/// <summary>
-		/// Creates a calendar of the user; returns its id.
+		/// A calendar of the user, filled as the site fills one; not created.
 		/// </summary>
-		public static string NewCalendar(long userId, string name)
+		public static CalendarData NewCalendarData(long userId, string name)
 		{
 			CalendarData c = new CalendarData();
 			c.UserId = userId.ToString();
@@ -70,6 +70,15 @@ namespace DataAccess.Tests
 			c.Description = "The " + name + " calendar";
 			c.GroupId = "0";
 			c.PictureSchemeId = "1";
+			return c;
+		}
+
+		/// <summary>
+		/// Creates a calendar of the user; returns its id.
+		/// </summary>
+		public static string NewCalendar(long userId, string name)
+		{
+			CalendarData c = NewCalendarData(userId, name);
 			CalendarDAL dal = new CalendarDAL();
 			if(!dal.CreateCalender(ref c))
 				throw new InvalidOperationException("calendar not created");
