@@ -89,54 +89,54 @@ namespace DataAccess.Events
 		/// the procedure ran without an exception; any failure, including an open failure, gives
 		/// false with no detail.
 		/// </summary>
-		public bool InsertEvent(EventData ObjEvtDate)
+		public bool InsertEvent(EventData ObjEvtData)
 		{
 			//Create idataparameter instance
 			SqlParameter[] arParms=new SqlParameter[13]; 
 			
 			
 			arParms[0] = new SqlParameter("@UserId",SqlDbType.BigInt);
-			arParms[0].Value = ObjEvtDate.UserId ;
+			arParms[0].Value = ObjEvtData.UserId ;
 
 			arParms[1] = new SqlParameter("@CalendarId",SqlDbType.BigInt);
-			arParms[1].Value = ObjEvtDate.CalendarId;
+			arParms[1].Value = ObjEvtData.CalendarId;
 
 			arParms[2] = new SqlParameter("@StartDate",SqlDbType.DateTime);
 			// The DateTime is sent as its current-culture string, including the time. The declared
 			// DateTime type makes ADO.NET parse it back.
-			arParms[2].Value = ObjEvtDate.StartDate.ToString() ;
+			arParms[2].Value = ObjEvtData.StartDate.ToString() ;
 
 			arParms[3] = new SqlParameter("@EndDate",SqlDbType.DateTime);
-			arParms[3].Value = ObjEvtDate.EndDate.ToString() ;
+			arParms[3].Value = ObjEvtData.EndDate.ToString() ;
 
 			// These sizes must match the procedure's declarations. A longer value may be cut to
 			// the declared size, for example a 120-character title is sent as 100 characters.
 			arParms[4] = new SqlParameter("@EventTitle",SqlDbType.NVarChar,100);
-			arParms[4].Value = ObjEvtDate.EventTitle;
+			arParms[4].Value = ObjEvtData.EventTitle;
 
 			arParms[5] = new SqlParameter("@EventType",SqlDbType.NVarChar,2);
-			arParms[5].Value = ObjEvtDate.EventType ;
+			arParms[5].Value = ObjEvtData.EventType ;
 			
 			arParms[6] = new SqlParameter("@EventDescription",SqlDbType.NVarChar ,200);
-			arParms[6].Value = ObjEvtDate.Description;
+			arParms[6].Value = ObjEvtData.Description;
 
 			arParms[7] = new SqlParameter("@EventStatus",SqlDbType.NVarChar,2);
-			arParms[7].Value = ObjEvtDate.EventStatus ;
+			arParms[7].Value = ObjEvtData.EventStatus ;
 
 			arParms[8] = new SqlParameter("@ShareStatus",SqlDbType.NVarChar ,2);
-			arParms[8].Value = ObjEvtDate.ShareStatus;
+			arParms[8].Value = ObjEvtData.ShareStatus;
 
 			arParms[9] = new SqlParameter("@Location",SqlDbType.NVarChar ,50);
-			arParms[9].Value = ObjEvtDate.Location ; 
+			arParms[9].Value = ObjEvtData.Location ; 
 
 			arParms[10] = new SqlParameter("@ReminderMode",SqlDbType.NVarChar,2);
-			arParms[10].Value = ObjEvtDate.ReminderMode ;
+			arParms[10].Value = ObjEvtData.ReminderMode ;
 
 			arParms[11] = new SqlParameter("@RecurringMode",SqlDbType.NVarChar,3);
-			arParms[11].Value = ObjEvtDate.RecurringMode ;
+			arParms[11].Value = ObjEvtData.RecurringMode ;
 
 			arParms[12] = new SqlParameter("@CategoryId",SqlDbType.BigInt );
-			arParms[12].Value = ObjEvtDate.CategoryId ;
+			arParms[12].Value = ObjEvtData.CategoryId ;
 			
 
 
@@ -253,57 +253,57 @@ namespace DataAccess.Events
 		#region <UpdateEvent>
 		/// <summary>
 		/// The ref keyword is not needed for the object's fields to be visible to the caller.
-		/// Nothing in this method reassigns ObjEvtDate or changes its fields.
+		/// Nothing in this method reassigns ObjEvtData or changes its fields.
 		/// </summary>
-		public bool UpdateEvent(ref EventData ObjEvtDate)
+		public bool UpdateEvent(ref EventData ObjEvtData)
 		{
 			//Create idataparameter instance
 			SqlParameter[] arParms=new SqlParameter[14]; 
 			
 			
 			arParms[0] = new SqlParameter("@UserId",SqlDbType.BigInt);
-			arParms[0].Value = ObjEvtDate.UserId ;
+			arParms[0].Value = ObjEvtData.UserId ;
 
 			arParms[1] = new SqlParameter("@CalendarId",SqlDbType.BigInt);
-			arParms[1].Value = ObjEvtDate.CalendarId;
+			arParms[1].Value = ObjEvtData.CalendarId;
 
 			// EventId comes third in this list. The procedure is called by parameter name, so the
 			// order in the array does not change the call.
 			arParms[2] = new SqlParameter("@EventId",SqlDbType.BigInt);
-			arParms[2].Value = ObjEvtDate.EventId;
+			arParms[2].Value = ObjEvtData.EventId;
 
 			arParms[3] = new SqlParameter("@StartDate",SqlDbType.DateTime);
-			arParms[3].Value = ObjEvtDate.StartDate.ToString() ;
+			arParms[3].Value = ObjEvtData.StartDate.ToString() ;
 
 			arParms[4] = new SqlParameter("@EndDate",SqlDbType.DateTime);
-			arParms[4].Value = ObjEvtDate.EndDate.ToString() ;
+			arParms[4].Value = ObjEvtData.EndDate.ToString() ;
 
 			arParms[5] = new SqlParameter("@EventTitle",SqlDbType.NVarChar,100);
-			arParms[5].Value = ObjEvtDate.EventTitle;
+			arParms[5].Value = ObjEvtData.EventTitle;
 
 			arParms[6] = new SqlParameter("@EventType",SqlDbType.NVarChar,2);
-			arParms[6].Value = ObjEvtDate.EventType ;
+			arParms[6].Value = ObjEvtData.EventType ;
 			
 			arParms[7] = new SqlParameter("@EventDescription",SqlDbType.NVarChar ,200);
-			arParms[7].Value = ObjEvtDate.Description;
+			arParms[7].Value = ObjEvtData.Description;
 
 			arParms[8] = new SqlParameter("@EventStatus",SqlDbType.NVarChar,2);
-			arParms[8].Value = ObjEvtDate.EventStatus ;
+			arParms[8].Value = ObjEvtData.EventStatus ;
 
 			arParms[9] = new SqlParameter("@ShareStatus",SqlDbType.NVarChar ,2);
-			arParms[9].Value = ObjEvtDate.ShareStatus;
+			arParms[9].Value = ObjEvtData.ShareStatus;
 
 			arParms[10] = new SqlParameter("@Location",SqlDbType.NVarChar ,50);
-			arParms[10].Value = ObjEvtDate.Location ; 
+			arParms[10].Value = ObjEvtData.Location ; 
 
 			arParms[11] = new SqlParameter("@ReminderMode",SqlDbType.NVarChar,2);
-			arParms[11].Value = ObjEvtDate.ReminderMode ;
+			arParms[11].Value = ObjEvtData.ReminderMode ;
 
 			arParms[12] = new SqlParameter("@RecurringMode",SqlDbType.NVarChar,3);
-			arParms[12].Value = ObjEvtDate.RecurringMode ;
+			arParms[12].Value = ObjEvtData.RecurringMode ;
 
 			arParms[13] = new SqlParameter("@CategoryId",SqlDbType.BigInt );
-			arParms[13].Value = ObjEvtDate.CategoryId ;
+			arParms[13].Value = ObjEvtData.CategoryId ;
 			
 
 
@@ -334,20 +334,20 @@ namespace DataAccess.Events
 		/// "spEventManagement;4". A true result only means the procedure ran; it does not mean a
 		/// row matched.
 		/// </summary>
-		public bool DaleteEvent(ref EventData ObjEvtDate)
+		public bool DaleteEvent(ref EventData ObjEvtData)
 		{
 			//Create idataparameter instance
 			SqlParameter[] arParms=new SqlParameter[3]; 
 			
 			
 			arParms[0] = new SqlParameter("@UserId",SqlDbType.BigInt);
-			arParms[0].Value = ObjEvtDate.UserId ;
+			arParms[0].Value = ObjEvtData.UserId ;
 
 			arParms[1] = new SqlParameter("@CalendarId",SqlDbType.BigInt);
-			arParms[1].Value = ObjEvtDate.CalendarId;
+			arParms[1].Value = ObjEvtData.CalendarId;
 
 			arParms[2] = new SqlParameter("@EventId",SqlDbType.BigInt);
-			arParms[2].Value = ObjEvtDate.EventId;
+			arParms[2].Value = ObjEvtData.EventId;
 						
 			//Create connection object
 			SqlConnection conn=new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["SqlConString"]);			
@@ -734,7 +734,7 @@ namespace DataAccess.Events
 		/// Appends the user's categories, id and name, to the caller's collection. It returns false
 		/// on any exception, leaving any rows already added.
 		/// </summary>
-		public bool GetAllCategory(string userId,ref CategoryDataCollection ObjCmtDataColl)
+		public bool GetAllCategory(string userId,ref CategoryDataCollection ObjCtgDataColl)
 		{
 				
 			SqlParameter[] arParms=new SqlParameter[1];
@@ -749,15 +749,15 @@ namespace DataAccess.Events
 				{
 					conn.Open();
 					SqlDataReader dr = SqlHelper.ExecuteReader(conn,CommandType.StoredProcedure , "spCategoryManagement;1",arParms);
-					CategoryData objCmt;
+					CategoryData objCtg;
 					while(dr.Read())
 					{		
-						objCmt=new CategoryData();
-						objCmt.CategoryId=dr.GetInt64(0).ToString() ;
-						objCmt.CategoryName =dr.GetString (1);
+						objCtg=new CategoryData();
+						objCtg.CategoryId=dr.GetInt64(0).ToString() ;
+						objCtg.CategoryName =dr.GetString (1);
 											
 
-						ObjCmtDataColl.Add(objCmt);			
+						ObjCtgDataColl.Add(objCtg);			
 					}
 					dr.Close();
 					dr=null;
