@@ -12,12 +12,12 @@ namespace DataAccess.CMS
 		{
 		}
 		/************  To Get the Page ID *************/
-		public bool  getPageID( BusinessObjects.CMSData.CMSData myData1)
+		public bool  getPageID( BusinessObjects.CMSData.CMSData myData)
 		{
 			string conStr;
 			string pageName;
-			conStr   = myData1.ConStr;
-			pageName = myData1.PageName ;
+			conStr   = myData.ConStr;
+			pageName = myData.PageName ;
 
 			OleDbConnection myConnection = new OleDbConnection(conStr);
 			try
@@ -33,7 +33,7 @@ namespace DataAccess.CMS
 				while (dr.Read()) 
 				{ 
 					string tempID      = dr["pgID"].ToString(); 
-					myData1.PageId     = tempID.ToString();
+					myData.PageId     = tempID.ToString();
 				}
 				// Returns true even when no page matches; PageId then keeps its previous value.
 				// Errors other than OleDbException, such as a null page name, are not caught.
@@ -89,12 +89,12 @@ namespace DataAccess.CMS
 		}
 
 		/*Update the Data*/
-		public bool  updateCMS( BusinessObjects.CMSData.CMSData myData1)
+		public bool  updateCMS( BusinessObjects.CMSData.CMSData myData)
 		{
 			string conStr;
 			string pageID;
-			conStr   = myData1.ConStr;
-			pageID   = myData1.PageId ;
+			conStr   = myData.ConStr;
+			pageID   = myData.PageId ;
 
 			OleDbConnection myConnection = new OleDbConnection(conStr);
 			try
@@ -104,7 +104,7 @@ namespace DataAccess.CMS
 				myCommand.Connection    = myConnection;
 				myCommand.CommandText   = "Update tblcms set pgdata=? where pgID=?";
 				// Values must be added in the order of the placeholders: page data first, then id.
-				myCommand.Parameters.AddWithValue("?", myData1.pdata.ToString());
+				myCommand.Parameters.AddWithValue("?", myData.pdata.ToString());
 				myCommand.Parameters.AddWithValue("?", pageID.ToString());
 				// False when no row has this id.
 				int retVal              = myCommand.ExecuteNonQuery();		

@@ -80,10 +80,10 @@ namespace DataAccess.Holiday
 		/// <param name="userId">The userId of the client requesting the dates.</param>
 		/// <param name="calenderId">The ID of the Calender.</param>
 		/// <param name="startDate">The start date from which search is to be started.</param>
-		/// <param name="endEate">The end date for search.</param>
+		/// <param name="endDate">The end date for search.</param>
 		/// <param name="objHldDataColl">A collection of HolidayData object containing all the dates fetched as per the search criteria.</param>
 		/// <returns>Returns a boolean value indicating the success or failure of the task.</returns>
-		public bool GetHolidaysForPeriod(String userId,String calenderId,DateTime startDate,DateTime endEate,ref HolidayDataCollection objHldDataColl)
+		public bool GetHolidaysForPeriod(String userId,String calenderId,DateTime startDate,DateTime endDate,ref HolidayDataCollection objHldDataColl)
 		{
 			SqlParameter[] param= new SqlParameter[4];
 
@@ -97,7 +97,7 @@ namespace DataAccess.Holiday
 			param[2].Value=startDate;
 
 			param[3]= new SqlParameter("@EndDate",SqlDbType.DateTime);
-			param[3].Value=endEate;
+			param[3].Value=endDate;
 
 			SqlConnection objconn = new SqlConnection(ConfigurationSettings.AppSettings["SqlConString"]);
 			// The connection is opened outside the try block, so an open failure reaches the

@@ -16,7 +16,7 @@ namespace DataAccess.UserManagment
 		{
 			
 		}
-		public bool getConfigDetails(ref string strCofig,ref int status) 
+		public bool getConfigDetails(ref string strConfig,ref int status) 
 		{
 			SqlParameter[] param = new SqlParameter[3];
 			//get configuration details
@@ -37,7 +37,7 @@ namespace DataAccess.UserManagment
 				myConnection.Open();
 				SqlHelper.ExecuteNonQuery(myConnection, CommandType.StoredProcedure, "spLookupmanagement;3", param);
 				status = Convert.ToInt32(param[2].Value);
-				strCofig = param[1].Value.ToString();
+				strConfig = param[1].Value.ToString();
 			}
 			catch(Exception)
 			{
@@ -50,7 +50,7 @@ namespace DataAccess.UserManagment
 			return true;
 		}
 
-		public bool UpdateConfigDetails(ref string strCofig,ref int status) 
+		public bool UpdateConfigDetails(ref string strConfig,ref int status) 
 		{
 			SqlParameter[] param = new SqlParameter[3];
 			//update configuration details
@@ -59,7 +59,7 @@ namespace DataAccess.UserManagment
 			param[0].Value = "AppSettings";
 			
 			param[1] = new SqlParameter("@LookUpValue", SqlDbType.NVarChar,4000);
-			param[1].Value = strCofig;
+			param[1].Value = strConfig;
 			
 			param[2] = new SqlParameter("@Status", SqlDbType.Int);
 			param[2].Direction = ParameterDirection.Output;
