@@ -32,8 +32,7 @@ namespace DataAccess.CMS
 				OleDbDataReader dr             = myCommand.ExecuteReader();	
 				while (dr.Read()) 
 				{ 
-					string tempID      = dr["pgID"].ToString(); 
-					myData.PageId     = tempID.ToString();
+					myData.PageId = dr["pgID"].ToString();
 				}
 				// Returns true even when no page matches; PageId then keeps its previous value.
 				// Errors other than OleDbException, such as a null page name, are not caught.
@@ -56,7 +55,6 @@ namespace DataAccess.CMS
 		{
 			string conStr;
 			string pageID;
-			string pageData;
 			conStr   = myData.ConStr;
 			pageID   = myData.PageId  ;
 
@@ -72,8 +70,7 @@ namespace DataAccess.CMS
 				// If several rows share the id, the last one's data is kept.
 				while (dr.Read()) 
 				{ 
-					pageData            = dr["pgData"].ToString(); 
-					myData.pdata        = pageData.ToString();
+					myData.pdata = dr["pgData"].ToString();
 				}
 				return true;
 			}

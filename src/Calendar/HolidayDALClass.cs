@@ -163,15 +163,13 @@ namespace DataAccess.Calendar
 				dr = SqlHelper.ExecuteReader(SqlConn, CommandType.StoredProcedure,"spHolidaySelectSingle",param);
 				while(dr.Read()== true) 
 				{
-					HolidayId = Convert.ToInt64(dr.GetInt64(0).ToString());
+					HolidayId = dr.GetInt64(0);
 					this.holidayDate = dr.GetDateTime(1);
 					this.description = dr.GetString(2);
 					this.title = dr.GetString(3);
 					// Only one calendar is kept, so CalendarId is replaced by a one-element array
 					// taken from column 4.
-					long[] tmpCal = new long[1];
-					tmpCal[0] =  dr.GetInt64(4);
-					CalendarId = tmpCal;
+					CalendarId = new long[] { dr.GetInt64(4) };
 				}
 				dr.Close();
 				dr = null;

@@ -43,11 +43,6 @@ namespace DataAccess.CalendarViews
 			parms[5] = new SqlParameter("@SchemeId",SqlDbType.BigInt);
 			parms[5].Value= ObjCldData.PictureSchemeId;
 
-            // The concatenated parameter values are never read afterwards. A null Value adds
-            // nothing here and leaves the procedure call to fail, so the caller gets false.
-            string str = "";
-            for(int i=0;i<5;i++)
-                str +=Convert.ToString(parms[i].Value);
 			//Create connection objecy
 			SqlConnection con = new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["SqlConString"]);
 			try
@@ -286,10 +281,9 @@ namespace DataAccess.CalendarViews
 			try
 			{
 				con.Open();
-				int returnVar=0;
 				// The affected-row count is ignored, so true means only that the procedure ran
 				// without error, not that anything was erased.
-				returnVar = SqlHelper.ExecuteNonQuery(con,CommandType.StoredProcedure,"spCalendarManagement;7",parms);
+				SqlHelper.ExecuteNonQuery(con,CommandType.StoredProcedure,"spCalendarManagement;7",parms);
 				status= true;
 			}
 			catch(Exception ex)
@@ -325,8 +319,7 @@ namespace DataAccess.CalendarViews
 			try
 			{
 				con.Open();
-				int returnVar=0;
-				returnVar = SqlHelper.ExecuteNonQuery(con,CommandType.StoredProcedure,"spCalendarManagement;8",parms);
+				SqlHelper.ExecuteNonQuery(con,CommandType.StoredProcedure,"spCalendarManagement;8",parms);
 				// Status is set before the output is read, but a failure on the next line still
 				// returns false from the catch.
 				status = true;

@@ -381,9 +381,6 @@ namespace DataAccess.Events
 			bool boolSucess=false;
 
 			SqlParameter[] arParms=new SqlParameter[3];
-			// This replaces the array created one line above with another of the same size; only
-			// the second array is used.
-			arParms= new SqlParameter[3];
 
 			//Create connection object
 			SqlConnection conn=new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["SqlConString"]);			

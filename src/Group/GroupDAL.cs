@@ -61,7 +61,7 @@ namespace DataAccess.Group
 				SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;1",param);
 				// The status comes from the output parameter, not from the row count, so the
 				// method returns true even when the procedure reports -2.
-				Status=Convert.ToInt32((param[4].Value));
+				Status=Convert.ToInt32(param[4].Value);
 			}
 			catch(Exception)
 			{

@@ -97,7 +97,7 @@ namespace DataAccess.UserManagment
 			try
 			{
 				myConnection.Open();
-				int i = SqlHelper.ExecuteNonQuery(myConnection, CommandType.StoredProcedure, "spUserManagement;12", param);
+				SqlHelper.ExecuteNonQuery(myConnection, CommandType.StoredProcedure, "spUserManagement;12", param);
 			}
 			catch (Exception)
 			{
