@@ -101,7 +101,7 @@ namespace DataAccess.Group
 			param[3]= new SqlParameter("@Description",SqlDbType.NVarChar,200);
 			param[3].Value=ObjGrpData.Description;
 
-			int RecEffected = 0;
+			int RecAffected = 0;
 			bool Status = false;
 
 			SqlConnection objconn = new SqlConnection(ConfigurationSettings.AppSettings["SqlConString"]);
@@ -111,8 +111,8 @@ namespace DataAccess.Group
 				objconn.Open();
 				// Zero rows affected is treated as failure, so a group that does not belong to
 				// this user, or does not exist, returns false with no exception.
-				RecEffected=SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;2",param);
-				if(RecEffected>0)
+				RecAffected=SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;2",param);
+				if(RecAffected>0)
 					Status=true;
 			}
 			catch(Exception)
@@ -321,7 +321,7 @@ namespace DataAccess.Group
 
 			SqlConnection objconn = new SqlConnection(ConfigurationSettings.AppSettings["SqlConString"]);
 
-			int RecEffected = 0;
+			int RecAffected = 0;
 			bool Status = false;
 
 			try
@@ -329,8 +329,8 @@ namespace DataAccess.Group
 				objconn.Open();
 				// Zero rows affected gives false. This covers both a group that is not found and
 				// one that does not belong to @UserId.
-				RecEffected =SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;3",param);
-				if(RecEffected>0)
+				RecAffected =SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;3",param);
+				if(RecAffected>0)
 					Status = true;
 			}
 			catch(Exception)
@@ -482,7 +482,7 @@ namespace DataAccess.Group
 
 			try
 			{
-				int RecEffected=0;
+				int RecAffected=0;
 				bool allAdded=true;
 				// All members are added over one shared connection without a transaction. A
 				// failure partway through leaves the earlier members added.
@@ -490,13 +490,13 @@ namespace DataAccess.Group
 				{
 					// One parameter array is reused, and only @MemberId changes on each pass.
 					param[2].Value=ObjUserDataColl[i].UserID;
-					RecEffected = SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;8",param);
-					if(RecEffected < 1)
+					RecAffected = SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;8",param);
+					if(RecAffected < 1)
 						allAdded=false;
 				}
-				// False when any call added no row. For an empty collection RecEffected stays 0,
+				// False when any call added no row. For an empty collection RecAffected stays 0,
 				// so the method returns false.
-				if(RecEffected < 1 || !allAdded)
+				if(RecAffected < 1 || !allAdded)
 					return false;
 			}
 			catch(Exception)
@@ -550,7 +550,7 @@ namespace DataAccess.Group
 				// on it.
 				dr=SqlHelper.ExecuteReader(objconn,CommandType.StoredProcedure,"spGroupManagment;9",param);
 
-				int RecEffected = 0;
+				int RecAffected = 0;
 				ArrayList list = new ArrayList();
 
 				while(dr.Read())
@@ -586,8 +586,8 @@ namespace DataAccess.Group
 						param[3].Value=DateTime.Now;
 
 						// Send Invitation to each member
-						RecEffected = SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;10",param);
-						if(RecEffected < 1)
+						RecAffected = SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spGroupManagment;10",param);
+						if(RecAffected < 1)
 							return false;
 						status = 1;
 					}

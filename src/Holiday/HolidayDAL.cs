@@ -44,15 +44,15 @@ namespace DataAccess.Holiday
 
 			SqlConnection objconn = new SqlConnection(ConfigurationSettings.AppSettings["SqlConString"]);
 
-			int RecEffected = 0;
+			int RecAffected = 0;
 
 			try
 			{
 				objconn.Open();
-				RecEffected =SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spInvitationManagment;4",param);
+				RecAffected =SqlHelper.ExecuteNonQuery(objconn,CommandType.StoredProcedure,"spInvitationManagment;4",param);
 				// The row count is used as the success signal. Zero rows means a holiday conflict,
 				// and the caller gets groupName from param[2].
-				if(RecEffected <1)
+				if(RecAffected <1)
 				{
 					groupName = param[2].Value.ToString();
 					return false;
