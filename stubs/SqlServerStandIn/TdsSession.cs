@@ -88,8 +88,7 @@ namespace SqlServerStandIn
 							WriteDone(Done, DoneAttn, 0, 0);
 							break;
 						default:
-							WriteError("TDS message type 0x" + type.ToString("X2") + " is not served by the stand-in");
-							WriteDone(Done, DoneError, 0, 0);
+							WriteFailure("TDS message type 0x" + type.ToString("X2") + " is not served by the stand-in", Done);
 							break;
 					}
 					Send();
@@ -180,8 +179,7 @@ namespace SqlServerStandIn
 			}
 			catch(Exception ex)
 			{
-				WriteError(ex.Message);
-				WriteDone(Done, DoneError, 0, 0);
+				WriteFailure(ex.Message, Done);
 				return;
 			}
 			WriteToken(EnvChange, delegate(BinaryWriter t) { t.Write((byte)1); WriteBVarChar(t, database); WriteBVarChar(t, "master"); });
@@ -240,10 +238,7 @@ namespace SqlServerStandIn
 			}
 			catch(Exception ex)
 			{
-				w.Flush();
-				reply.SetLength(0);
-				WriteError(ex.Message);
-				WriteDone(DoneProc, DoneError, 0, 0);
+				WriteFailure(ex.Message, DoneProc);
 			}
 		}
 
@@ -277,10 +272,7 @@ namespace SqlServerStandIn
 			}
 			catch(Exception ex)
 			{
-				w.Flush();
-				reply.SetLength(0);
-				WriteError(ex.Message);
-				WriteDone(Done, DoneError, 0, 0);
+				WriteFailure(ex.Message, Done);
 			}
 		}
 
@@ -396,6 +388,15 @@ namespace SqlServerStandIn
 					types[i].WriteValue(w, r.IsDBNull(i) ? null : r.GetValue(i));
 			}
 			WriteDone(DoneInProc, DoneMore | DoneCount, CmdSelect, rows);
+		}
+
+		// Drops what the failed request wrote of its reply, then answers with the error and a DONE of the given token
+		private void WriteFailure(string message, byte doneToken)
+		{
+			w.Flush();
+			reply.SetLength(0);
+			WriteError(message);
+			WriteDone(doneToken, DoneError, 0, 0);
 		}
 
 		private void WriteError(string message)
